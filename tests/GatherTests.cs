@@ -59,6 +59,8 @@ namespace BraveNex.Tests
             Assert.Equal(expected, output);
             Assert.Equal(-1, Gather(out output, "xml sync-builder other", a, "x"));
             Assert.Equal("", output);
+            Assert.Equal(-1, Gather(out output, "xml sync-builder append", a));
+            Assert.Equal("", output);
         }
 
         [Fact]

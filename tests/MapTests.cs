@@ -110,6 +110,16 @@ namespace BraveNex.Tests
             Assert.Same(xlgMap.Doc["R"]["tblRight"]["r_qty"], qty.RightSideColumn);
             Assert.Equal("(int) Source.RQty", qty.RightSide);
 
+            // A table added with no columns, and a table saved without its Database, load back.
+            Assert.Empty(loaded[xlgMap.Doc["R"]["tblRight"]].Columns);
+            Assert.Null(loaded.FindLeftSideColumn(Left("note")));
+            loaded.Save();
+            File.WriteAllText(map.FilePath, File.ReadAllText(map.FilePath).Replace(" Database=\"L\"", ""), System.Text.Encoding.Unicode);
+            loaded = xlgMap.FromFile(map.FilePath);
+            Assert.Equal("L", loaded.Tables[0].Database);
+            Assert.Equal("(int) Source.RQty", loaded.Tables[0].Find("qty").RightSide);
+            Assert.Empty(loaded.Tables[1].Columns);
+
             xlgMap missing = xlgMap.FromFile(Path.Combine(Dir, "missing.xml"));
             Assert.Empty(missing.Tables);
             Assert.Equal(Path.Combine(Dir, "missing.xml"), missing.FilePath);

@@ -62,6 +62,7 @@ namespace BraveNex.Glove.Library
 			// SetupEdit must run before ShowDialog, which blocks until the form closes.
 			self.quick.SetupEdit(self, ToEdit);
 			self.ShowDialog();
+			self.Dispose();
             // The panel's Result is returned instead of what ShowDialog returns, so the panel
             // decides whether the edit counts as accepted.
             return self.quick.Result;

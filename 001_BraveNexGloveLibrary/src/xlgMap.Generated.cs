@@ -140,6 +140,7 @@ namespace BraveNex.Glove.Library
                     t.Database = ToFind.Parent.Namespace;
                     t.ClassName = ToFind.ClassName;
                     t.TableName = ToFind.TableName;
+                    t.Columns = new System.Collections.Generic.List<xlgMapTableColumn>();
                     Tables.Add(t);
                 }
                 return t;
@@ -181,8 +182,8 @@ namespace BraveNex.Glove.Library
                             column.Parent = table;                            
                             column.DetermineCompanion();
                             // A table saved without a Database attribute takes the namespace of
-                            // its first column's resolved left side. This requires that column to
-                            // resolve; otherwise LeftSideColumn is null here.
+                            // its first column's resolved left side, which DetermineCompanion finds
+                            // in the first registered doc that holds the table.
                             if (table.Database == null || table.Database.Length == 0)
                                 table.Database = column.LeftSideColumn.Parent.Parent.Namespace;
                         }
@@ -462,8 +463,9 @@ namespace BraveNex.Glove.Library
 
         #endregion
         /// <summary>
-        /// Resolves LeftSideColumn from the shared Doc registry by Parent.Database,
-        /// Parent.TableName and ColumnName, then RightSideColumn from the three Mapped* names.
+        /// Resolves LeftSideColumn from the shared Doc registry by Parent.Database (when empty, the
+        /// first doc that holds the table), Parent.TableName and ColumnName, then RightSideColumn
+        /// from the three Mapped* names.
         /// Returns true only when both sides resolve. Parent and the Doc entry for Parent.Database
         /// must already exist; a key missing from Doc makes the dictionary lookup throw rather than
         /// return false.
@@ -472,7 +474,15 @@ namespace BraveNex.Glove.Library
         {                        
             // LeftSideColumn is overwritten on every call, so a column whose table or doc was
             // reloaded picks up the current xlgDocTableColumn instance rather than a stale one.
-            LeftSideColumn = xlgMap.Doc[Parent.Database][Parent.TableName][ColumnName];
+            // A table with no Database is looked up in the first registered doc that holds it.
+            xlgDoc doc = null;
+            if (Parent.Database != null && Parent.Database.Length > 0)
+                doc = xlgMap.Doc[Parent.Database];
+            else
+                foreach (xlgDoc candidate in xlgMap.Doc.Values)
+                    if (doc == null && candidate[Parent.TableName] != null)
+                        doc = candidate;
+            LeftSideColumn = doc[Parent.TableName][ColumnName];
             if (LeftSideColumn != null)
             {
                 // TableName and ClassName are copied down from the owning doc table so

@@ -16,8 +16,11 @@ namespace BraveNex.Gather
                 string option = Token.Get(args[0], 2, " ");
                 var value = Token.After(args[0], 2, " ");
                 var doc = new System.Xml.XmlDocument();
-                // The xml form needs at least three arguments, because args[2] is read here. Text
-                // containing "<?xml" skips the file lookup and is parsed inline below.
+                // The xml form needs at least three arguments, because args[2] is read here; with
+                // fewer it gathers nothing. Text containing "<?xml" skips the file lookup and is
+                // parsed inline below.
+                if (args.Length < 3)
+                    return -1;
                 if (args[2].IndexOf("<?xml") == -1)
                 {
                     // args[1] is tried as a path before args[2].
