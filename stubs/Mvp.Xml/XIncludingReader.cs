@@ -1,5 +1,5 @@
 // Stand-in for XIncludingReader of the Mvp.Xml package, which no package registry here serves.
-// Written from the callers in 002_BraveNexGather/src/CommandLine.cs: it reads the whole source,
+// Written from the callers in BraveNex.Gather/src/CommandLine.cs: it reads the whole source,
 // replaces each XInclude include element with the root element of the document that its href
 // names (or with that file's text where parse="text"), then reads the result as a node reader.
 namespace Mvp.Xml.XInclude
