@@ -495,7 +495,7 @@ namespace BraveNex.Glove.Library
                 // companion.
                 if (MappedDatabaseName != null && MappedTableName != null && MappedColumnName != null)
                 {
-                    RightSideColumn = xlgMap.Doc[MappedDatabaseName][MappedTableName][MappedColumnName] as xlgDocTableColumn;
+                    RightSideColumn = xlgMap.Doc[MappedDatabaseName][MappedTableName][MappedColumnName];
                     if (RightSideColumn != null)
                     {
                         RightSideColumn.TableName = RightSideColumn.Parent.TableName;
@@ -576,17 +576,17 @@ namespace BraveNex.Glove.Library
         { 
             get
             {
-                xlgMapKeyColumn T = Find(ToFind);
-                if (T == null) {
-                    T = new xlgMapKeyColumn();
-                    T.Parent = this;
-                    T.ColumnName = ToFind.ColumnName;
-                    T.PropertyName = ToFind.PropertyName;
+                xlgMapKeyColumn column = Find(ToFind);
+                if (column == null) {
+                    column = new xlgMapKeyColumn();
+                    column.Parent = this;
+                    column.ColumnName = ToFind.ColumnName;
+                    column.PropertyName = ToFind.PropertyName;
                     // New key columns are not checked against the Doc registry, unlike table
                     // columns.
-                    Columns.Add(T);
+                    Columns.Add(column);
                 }
-                return T;
+                return column;
             }   
         }
 
