@@ -81,13 +81,13 @@ namespace BraveNex.Gather
                 switch (args.Length)
                 {
                     case 1:
-                        sb.Append(BraveNex.IO.FileSystem.GatherOutput(args[0], null, null, -1));
+                        sb.Append(BraveNex.IO.FileSystem.GatherOutput(args[0], null, null, System.Threading.Timeout.Infinite));
                         return 0;
                     case 2:
-                        sb.Append(BraveNex.IO.FileSystem.GatherOutput(args[0], args[1], null, -1));
+                        sb.Append(BraveNex.IO.FileSystem.GatherOutput(args[0], args[1], null, System.Threading.Timeout.Infinite));
                         return 0;
                     case 3:
-                        sb.Append(BraveNex.IO.FileSystem.GatherOutput(args[0], args[1], args[2], -1));
+                        sb.Append(BraveNex.IO.FileSystem.GatherOutput(args[0], args[1], args[2], System.Threading.Timeout.Infinite));
                         return 0;
                 }
             // Also reached with zero or more than three arguments outside the xml form.
